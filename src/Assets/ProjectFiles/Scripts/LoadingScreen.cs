@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LoadingScreen : UIScreen
+{
+    protected override void ShowScreen()
+    {
+    }
+}

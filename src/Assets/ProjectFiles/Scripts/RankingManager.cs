@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RankingManager : MonoBehaviour
+{
+    private struct Player
+    {
+        int level;
+    };
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class ShotGun : RangeWeapon {
+    private Bullet bullet;
+
+    public override void Attack() {
+        if(coolDownFinish <= Time.time && data.ammo > 0) {
+            Vector3 rotation = weaponHolder.transform.rotation.eulerAngles;
+            coolDownFinish = Time.time + data.coolDown;
+            data.ammo--;
+            Vector3 position = weaponHolder.position + (weaponHolder.Direction) * 2.9f;
+            bullet = BulletPool.Instance.GetItem();
+            if (bullet != null) {
+                bullet.Fire(weaponHolder.owner, position, Quaternion.Euler(rotation), Utilities.DegtoVector2(rotation.z) * speed, data.damage / 5, data.range, data.minDamageRange, data.minDamagePergentage);
+            }
+            rotation.z -= 7.5f;
+            bullet = BulletPool.Instance.GetItem();
+            if (bullet != null) {
+                bullet.Fire(weaponHolder.owner, position, Quaternion.Euler(rotation), Utilities.DegtoVector2(rotation.z) * speed, data.damage / 5, data.range, data.minDamageRange, data.minDamagePergentage);
+            }
+            rotation.z -= 7.5f;
+            bullet = BulletPool.Instance.GetItem();
+            if (bullet != null) {
+                bullet.Fire(weaponHolder.owner, position, Quaternion.Euler(rotation), Utilities.DegtoVector2(rotation.z) * speed, data.damage / 5, data.range, data.minDamageRange, data.minDamagePergentage);
+            }
+            rotation.z += 22.5f;
+            bullet = BulletPool.Instance.GetItem();
+            if (bullet != null) {
+                bullet.Fire(weaponHolder.owner, position, Quaternion.Euler(rotation), Utilities.DegtoVector2(rotation.z) * speed, data.damage / 5, data.range, data.minDamageRange, data.minDamagePergentage);
+            }
+            rotation.z += 7.5f;
+            bullet = BulletPool.Instance.GetItem();
+            if (bullet != null) {
+                bullet.Fire(weaponHolder.owner, position, Quaternion.Euler(rotation), Utilities.DegtoVector2(rotation.z) * speed, data.damage / 5, data.range, data.minDamageRange, data.minDamagePergentage);
+            }
+            
+        }
+    }
+
+    public override void FinishAttack() { }
+
+    public override void Equip() {
+    }
+    public override void Drop() {
+        ShotGunPool.Instance.ReturnItem(this);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "SkinCardholder", menuName = "SkinSystem/Skin Cardholder")]
+public class SkinCardHolder : ScriptableObject
+{
+
+}
