@@ -1,0 +1,8 @@
+public enum CollectibleType
+{
+    None,
+    AmmoBox,
+    HealthBox,
+    PowerUpBox,
+    IdleRangeWeapon
+}

@@ -1,0 +1,6 @@
+public enum NotificationType
+{
+    Kill,
+    Die,
+    Reload
+}

@@ -1,0 +1,5 @@
+public enum PowerUpCollectibleType
+{
+    Box,
+    Bubble
+}

@@ -1,0 +1,8 @@
+public enum PowerUpType
+{
+    HealthRegen,
+    Speed,
+    BulletSpeed,
+    Shield,
+    GasMask
+}

@@ -1,0 +1,6 @@
+public interface IBasePoolInterface<T>
+{
+    T GetItem();
+
+    void ReturnItem(T item);
+}

@@ -1,0 +1,9 @@
+public enum MeleeWeaponType
+{
+    Fist,
+    Knife,
+    Sword,
+    Katana,
+    Axe,
+    Sickle
+}

@@ -1,0 +1,7 @@
+public enum SkinCondition
+{
+    WatchAd,
+    TotalKill,
+    DailyPlay,
+    TotalVictory
+}

@@ -1,0 +1,7 @@
+public enum SkinType
+{
+    Multiple,
+    MutipleSkin = Multiple, // the name SkinItem uses for Multiple
+    Condition,
+    Shareable
+}

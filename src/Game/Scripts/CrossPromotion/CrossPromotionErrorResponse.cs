@@ -1,0 +1,7 @@
+namespace DalraVo.Crosspromotion
+{
+    [System.Serializable]
+    public class CrossPromotionErrorResponse : CrossPromotionResponse
+    {
+    }
+}

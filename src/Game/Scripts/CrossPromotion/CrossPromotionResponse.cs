@@ -1,0 +1,8 @@
+namespace DalraVo.Crosspromotion
+{
+    [System.Serializable]
+    public class CrossPromotionResponse
+    {
+        public string status;
+    }
+}

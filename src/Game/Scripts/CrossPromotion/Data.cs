@@ -1,0 +1,8 @@
+namespace DalraVo.Crosspromotion
+{
+    [System.Serializable]
+    public class Data
+    {
+        public string data;
+    }
+}

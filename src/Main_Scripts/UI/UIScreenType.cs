@@ -1,0 +1,12 @@
+public enum UIScreenType
+{
+    First,
+    Menu,
+    Loading,
+    Game,
+    Result,
+    Screenshot,
+    Tutorial,
+    Skins,
+    Congrats
+}

@@ -1,0 +1,11 @@
+public enum SecondaryButtonMode
+{
+    None,
+    Switch,
+    ReplaceMelee,
+    ReplaceRange,
+    CollectMelee,
+    CollectRange,
+    CollectBox,
+    CollectSecondRange
+}

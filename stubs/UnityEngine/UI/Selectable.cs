@@ -1,0 +1,43 @@
+// Stand-in for Unity's interactive UI controls (UnityEngine.UI): Selectable, Button (its onClick is
+// invoked by whoever clicks it: the host) and InputField (setting text raises onValueChanged).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        private string m_Text = "";
+
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                value ??= "";
+                if (m_Text == value) return;
+                m_Text = value;
+                onValueChanged.Invoke(m_Text);
+            }
+        }
+    }
+}
