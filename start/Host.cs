@@ -16,14 +16,16 @@ public static class Host
     /// <summary>Where the words go (the console; a test may listen).</summary>
     public static Action<string> Output = Console.WriteLine;
 
-    private static UIScreenType? shownScreen;
+    private static UIScreenController shownController;
+    private static UIScreenType shownScreen;
 
     public static void Frame()
     {
         Engine.Frame(FrameTime);
         var controller = UIScreenController.Instance;
-        if (controller != null && controller.CurrentScreenType != shownScreen)
+        if (controller != null && (controller != shownController || controller.CurrentScreenType != shownScreen))
         {
+            shownController = controller;
             shownScreen = controller.CurrentScreenType;
             Output("screen: " + shownScreen);
         }
