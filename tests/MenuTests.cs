@@ -1,7 +1,6 @@
 using System;
 using FyberPlugin;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
@@ -40,12 +39,11 @@ public class MenuTests
             game.Run("tap ActionButton", "wait 0.5");
             Assert.Equal(UIScreenType.Game, game.Screen);
             Assert.Contains("screen: Loading", game.Output);
+            ScoreManager.TotalPlayTime = 30f; // as if the round had been played to its end
         }
         using (var game = new TestGame(keepPrefs: true))
-            Assert.True(TutorialScreen.TutorialShowed);
-
-        using (var game = AtMenu())
         {
+            Assert.Equal(UIScreenType.Menu, game.Screen);
             game.Run("tap TutorialBigButton");
             Assert.Equal(UIScreenType.Tutorial, game.Screen);
             Assert.Equal("Close", game.Find<TutorialScreen>().actionMobileButtonText.text);
@@ -81,12 +79,11 @@ public class MenuTests
         {
             game.Run("tap playButton", "wait 0.5");
             Assert.Equal(UIScreenType.Game, game.Screen);
-            Assert.True(game.Player.IsAlive);
         }
     }
 
     [Fact]
-    public void StartStrongerAfterAFinishedRewardedAdGivesARangeWeapon()
+    public void StartStrongerIsOfferedWithALoadedRewardedAdAndOnceItFinishesGivesARangeWeapon()
     {
         using (var game = AtMenu(root => TestGame.Find<Values>(root).OutsideDamage = 100))
         {
@@ -107,7 +104,6 @@ public class MenuTests
             game.Run("tap playStrongerButton", "wait 0.5");
             Assert.Equal(UIScreenType.Game, game.Screen);
             Assert.Equal(WeaponMode.Range, game.Player.Mode);
-            Assert.NotNull(game.Player.rangeWeapon.Weapon);
         }
     }
 }

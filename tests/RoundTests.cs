@@ -19,6 +19,14 @@ public class RoundTests
                 Assert.True(Vector2.Distance(points[i], points[j]) >= distance, points[i] + " near " + points[j]);
     }
 
+    /// <summary>Runs frame by frame (two seconds at most) until done.</summary>
+    private static void Until(TestGame game, Func<bool> done)
+    {
+        for (int i = 0; i < 120 && !done(); i++)
+            game.Run("wait 0.017");
+        Assert.True(done());
+    }
+
     private static void InsideMap(Vector2[] points)
     {
         Assert.All(points, p => Assert.True(Mathf.Abs(p.x) <= 92f && Mathf.Abs(p.y) <= 92f, p + " outside the map"));
@@ -32,10 +40,12 @@ public class RoundTests
             game.StartRound();
             Assert.Contains("screen: Loading", game.Output);
 
-            var trees = game.Find<MapGenerator>().TreeContainer.Cast<Transform>().Select(t => (Vector2)t.position).ToArray();
+            var map = game.Find<MapGenerator>();
+            Vector2[] Placed(Transform container) => container.Cast<Transform>().Select(t => (Vector2)t.position).ToArray();
+            var trees = Placed(map.TreeContainer);
             Assert.Equal(24, trees.Length);
-            InsideMap(trees);
             AllApart(trees, 6f);
+            InsideMap(trees.Concat(Placed(map.BoxContainer)).Concat(Placed(map.WallContainer)).Concat(Placed(map.RangeWeaponContainer)).ToArray());
             var powerUps = game.Find<PowerUpPool>().GetComponentsInChildren<PowerUpCollectible>(true).Select(p => p.Rigidbody.position).Where(p => p.x < 1000f).ToArray();
             Assert.Equal(15, powerUps.Length);
             InsideMap(powerUps);
@@ -243,10 +253,10 @@ public class RoundTests
             var lens = camera.GetComponent<Camera>();
             Assert.Equal(5f, lens.orthographicSize);
             game.Run("tap playButton");
-            while (game.Screen != UIScreenType.Game)
-                game.Run("wait 0.017");
+            Until(game, () => game.Screen == UIScreenType.Game);
             game.Run("wait 0.1");
             Assert.InRange(lens.orthographicSize, 5.5f, 19.5f);
+            TestGame.Place(game.Player, Vector2.zero);
             game.Run("stick 0 -1", "wait 1", "stick 0 0", "wait 0.1");
             Assert.Equal(20f, lens.orthographicSize);
             Vector2 player = game.Player.position;
@@ -257,8 +267,7 @@ public class RoundTests
             var bot = GameManager.Instance.characters[1];
             TestGame.Place(bot, player + new Vector2(2f, 0f));
             bot.Attack();
-            while (game.Player.Health == 100)
-                game.Run("wait 0.017");
+            Until(game, () => game.Player.Health < 100);
             Assert.True(CameraShake.Instance.isShaking);
             game.Run("wait 0.05");
             Assert.NotEqual(player, (Vector2)camera.transform.position);
