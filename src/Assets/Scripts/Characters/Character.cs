@@ -810,6 +810,7 @@ public class Character : MonoBehaviour
         if (enemyCount > 1)
         {
             var closestLength = 999f;
+            _target = null;
 
             for (int i = 0; i < enemyCount; i++)
             {

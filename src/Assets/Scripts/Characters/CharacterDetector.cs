@@ -85,6 +85,7 @@ public class CharacterDetector : MonoBehaviour
             else
             {
                 SetPointerRotation(false);
+                if (tempTarget != null) tempTarget.TargetPoint.color = alphaOff;
             }
         }
     }
@@ -107,6 +108,7 @@ public class CharacterDetector : MonoBehaviour
         if (enemyCount > 1)
         {
             var closestLength = 999f;
+            _target = null;
             for (int i = 0; i < enemyCount; i++)
             {
                 if (hits[i].transform.parent.tag.Equals("Character"))
