@@ -85,7 +85,8 @@ public class CharacterDetector : MonoBehaviour
             else
             {
                 SetPointerRotation(false);
-                if (tempTarget != null) tempTarget.TargetPoint.color = alphaOff;
+                if (tempTarget != null)
+                    tempTarget.TargetPoint.color = alphaOff;
             }
         }
     }
