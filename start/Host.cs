@@ -78,22 +78,22 @@ public static class Host
         }
     }
 
-    /// <summary>The active object with a T whose name, or the end of whose path (Parent/Name), is the given name.</summary>
+    /// <summary>The active object with a T whose name is the given name, or its last part with the parts before it naming ancestors (Ancestor/Name).</summary>
     private static T Find<T>(string name) where T : Component
     {
+        string[] parts = name.Split('/');
         foreach (var go in Active())
         {
             var component = go.GetComponent<T>();
-            if (component == null)
+            if (component == null || go.name != parts[parts.Length - 1])
                 continue;
-            string path = go.name;
-            for (var t = go.transform.parent; t != null && path.Length <= name.Length; t = t.parent)
+            int part = parts.Length - 2;
+            for (var t = go.transform.parent; t != null && part >= 0; t = t.parent)
             {
-                if (path == name)
-                    break;
-                path = t.name + "/" + path;
+                if (t.name == parts[part])
+                    part--;
             }
-            if (path == name)
+            if (part < 0)
                 return component;
         }
         return null;
