@@ -19,10 +19,10 @@ public class SkinTests
         });
     }
 
-    /// <summary>A round lost at once: the player is put outside the border (one hit kills, see Menu), then the result's Close.</summary>
+    /// <summary>A short round lost: the player is put outside the border (one hit kills, see Menu), then the result's Close.</summary>
     internal static void LoseRound(TestGame game)
     {
-        game.Run("tap playButton", "wait 0.5");
+        game.Run("tap playButton", "wait 1.5");
         TestGame.Place(game.Player, new Vector2(150f, 0f));
         game.Run("wait 4", "tap Close");
     }
