@@ -99,7 +99,6 @@ public class GameManager : MonoBehaviour
 
         //Characters are activated here, right before their Initialize: a character left alive by the
         //last round must not run its Update (area damage, last-alive die process) before it is reset.
-        string[] names = ShuffledBotNames();
         int botIndex = 0;
         for (int i = 0; i < characters.Length; i++)
         {
@@ -113,8 +112,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                string botName = names.Length > 0 ? names[botIndex % names.Length] : "Bot " + (botIndex + 1);
-                character.Initialize(position, botName, SkinStoreManager.Instance.GetRandomSkin());
+                character.Initialize(position, botNames[botIndex % botNames.Length], SkinStoreManager.Instance.GetRandomSkin());
                 botIndex++;
             }
         }
@@ -244,19 +242,6 @@ public class GameManager : MonoBehaviour
             position = GetRandomPosition(8.0f);
         }
         return position;
-    }
-
-    private string[] ShuffledBotNames()
-    {
-        string[] names = botNames != null ? (string[])botNames.Clone() : new string[0];
-        for (int i = names.Length - 1; i > 0; i--)
-        {
-            int j = UnityEngine.Random.Range(0, i + 1);
-            string temp = names[i];
-            names[i] = names[j];
-            names[j] = temp;
-        }
-        return names;
     }
 
     //Daily play streak: same day unchanged, the day after +1, otherwise back to 1
