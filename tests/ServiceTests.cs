@@ -116,7 +116,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AdManagerDropsARewardedAdWhoseNextRequestFailsAndShowsAndHidesTheBanner()
+    public void AdManagerDropsARewardedAdWhoseNextRequestFailsAndTheSessionShowsTheBanner()
     {
         using (var game = SkinTests.Menu())
         {
@@ -131,13 +131,9 @@ public class ServiceTests
             Assert.False(menu.PlayButtonMultiple.activeSelf);
             Assert.True(Designed("AD_REW_REQ_NO_FILL"));
 
-            AdManager.Instance.ShowBannerAd();
-            Assert.False(FyberStandIn.BannerShowing);
-            AdManager.Instance.HideBannerAd();
+            // the session shows the banner once its wait is over
             FyberStandIn.Fill(AdFormat.BANNER);
-            AdManager.Instance.RequestBannerAd();
-            Assert.False(FyberStandIn.BannerShowing);
-            AdManager.Instance.ShowBannerAd();
+            game.Run("wait 10");
             Assert.True(FyberStandIn.BannerShowing);
             Assert.True(AdManager.Instance.IsShowingBanner);
             AdManager.Instance.HideBannerAd();

@@ -328,6 +328,7 @@ public class AdManager : MonoBehaviour {
 		interstitialAdRequestCallback.interstitialAd = null;
 		interstitialCountDownStart = Time.unscaledTime;
 		requestInterstitialAdRoutine = StartCoroutine (RequestInterstitialAdRoutine ());
+		waitForBannerRoutine = StartCoroutine (WaitForShowingBanner ());
 
 		countDownForIncentivizedAd = watchAdClickCount < rewardedAdShowGaps.Length ? rewardedAdShowGaps [watchAdClickCount] : rewardedAdShowGaps [rewardedAdShowGaps.Length - 1];
 		watchAdClickCount ++;
