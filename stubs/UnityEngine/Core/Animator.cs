@@ -84,17 +84,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
 
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-
         public void SetFloat(string name, float value) { parameters[name] = value; }
-
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? (float)v : 0f; }
-
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
-
-        public void SetTrigger(string name) { parameters[name] = true; }
 
         /// <summary>Plays the state on by the frame's length; events passed on the way are sent.</summary>
         internal void Tick(float deltaTime)

@@ -26,8 +26,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get { return true; } }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public abstract class CustomYieldInstruction : IEnumerator

@@ -13,10 +13,6 @@ namespace UnityEngine
 
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -92,7 +88,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var t in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                foreach (var t in new[] { required.m_Type0, required.m_Type1 })
                 {
                     if (t != null && GetComponent(t) == null)
                         AddComponent(t);
@@ -148,17 +144,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components)
-            {
-                if (c is T t)
-                    list.Add(t);
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             var all = GetComponentsInChildren<T>(includeInactive);
@@ -194,11 +179,6 @@ namespace UnityEngine
                     return c;
             }
             return default(T);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            Engine.SendMessage(this, methodName, value);
         }
     }
 }
