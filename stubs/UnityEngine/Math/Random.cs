@@ -1,6 +1,6 @@
 // Stand-in for Unity's static UnityEngine.Random: one shared System.Random (InitState(seed) makes a
 // run repeatable); int Range excludes its max, float Range includes it; value, points in/on the unit
-// circle and sphere, and random rotations.
+// circle and sphere.
 using System;
 
 namespace UnityEngine
@@ -53,17 +53,5 @@ namespace UnityEngine
 
         /// <summary>A point uniformly inside the sphere of radius 1.</summary>
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(value);
-
-        /// <summary>A uniformly random rotation.</summary>
-        public static Quaternion rotation
-        {
-            get
-            {
-                double u1 = rng.NextDouble(), u2 = rng.NextDouble() * 2.0 * Math.PI, u3 = rng.NextDouble() * 2.0 * Math.PI;
-                double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-                return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
-            }
-        }
-        public static Quaternion rotationUniform => rotation;
     }
 }
