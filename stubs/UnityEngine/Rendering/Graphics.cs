@@ -19,11 +19,9 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    // How a Canvas is placed: over the screen, in front of a camera, or in the world.
+    // How a Canvas is placed: over the screen.
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceOverlay = 0
     }
 }

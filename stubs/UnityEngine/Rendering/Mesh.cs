@@ -19,7 +19,5 @@ namespace UnityEngine
         internal Material() { }
 
         public void SetTextureOffset(string name, Vector2 value) => m_Offsets[name] = value;
-
-        public Vector2 GetTextureOffset(string name) => m_Offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
 }

@@ -50,12 +50,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.GetPosition index out of bounds!"); return Vector3.zero; }
-            return m_Positions[index];
-        }
     }
 
     public class TrailRenderer : Renderer

@@ -17,7 +17,6 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1,
         Trilinear = 2
     }
@@ -86,12 +85,6 @@ namespace UnityEngine
             var result = new Color[m_Pixels.Length];
             for (int i = 0; i < result.Length; i++) result[i] = m_Pixels[i];
             return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            CheckLength(colors.Length);
-            for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Stored(colors[i]);
         }
 
         public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
