@@ -6,15 +6,7 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        UpperLeft
     }
 
     public class GUIStyleState
@@ -36,8 +28,6 @@ namespace UnityEngine
 
         // Stand-in hook (not Unity API): the engine core calls it each frame before OnGUI.
         internal static void BeginFrame() => Labels.Clear();
-
-        public static void Label(Rect position, string text) => Labels.Add(text);
 
         public static void Label(Rect position, string text, GUIStyle style) => Labels.Add(text);
     }

@@ -101,16 +101,6 @@ namespace UnityEngine
             lock (gate) return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (gate) Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate) { S.ints.Clear(); S.floats.Clear(); S.strings.Clear(); }
-        }
-
         // Writes the store to its file (nothing for an in-memory store).
         public static void Save()
         {

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public string error { get; }
         public bool isDone { get; }
-        public byte[] bytes => body;
-        public string text => Encoding.UTF8.GetString(body);
 
         // The body decoded as an image (a new texture each time, as in Unity).
         public Texture2D texture
@@ -63,8 +61,5 @@ namespace UnityEngine
                 return Encoding.UTF8.GetBytes(sb.ToString());
             }
         }
-
-        public Dictionary<string, string> headers =>
-            new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
     }
 }
