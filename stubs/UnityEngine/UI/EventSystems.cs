@@ -16,7 +16,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
 
         public int pointerId { get; set; }
-        public Vector2 position { get; set; }
         public GameObject pointerDrag { get; set; }   // the object receiving the drag events
         public GameObject pointerEnter { get; set; }  // the object the pointer is over
     }

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
 
         public void Invoke()
         {
@@ -30,8 +28,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
 
         public void Invoke(T0 arg0)
         {
