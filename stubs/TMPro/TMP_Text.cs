@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (namespace TMPro): TMP_Text and its UI kind TextMeshProUGUI, a Graphic
-// that keeps its text, font size and colour (nothing is drawn).
+// that keeps its text and colour (nothing is drawn).
 using UnityEngine.UI;
 
 namespace TMPro
@@ -7,7 +7,6 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public float fontSize { get; set; } = 36f;
     }
 
     public class TextMeshProUGUI : TMP_Text
