@@ -16,8 +16,7 @@ namespace FyberPlugin
 
     public enum AdStatus
     {
-        OK,
-        Error
+        OK
     }
 
     public class RequestError

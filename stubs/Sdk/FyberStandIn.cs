@@ -71,11 +71,6 @@ namespace FyberPlugin
             BannerDestroyCount = 0;
         }
 
-        public static bool IsFilled(AdFormat format)
-        {
-            return filled.Contains(format);
-        }
-
         public static int RequestCount(AdFormat format)
         {
             int count;
