@@ -194,7 +194,7 @@ namespace UnityEngine
                 {
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsNotSerialized)
+                        if (f.IsDefined(typeof(NonSerializedAttribute)))
                             continue;
                         if (t.Assembly == engineAssembly || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType)))
                             list.Add(f);
@@ -202,6 +202,11 @@ namespace UnityEngine
                 }
                 return fieldCache[type] = list.ToArray();
             }
+        }
+
+        private static bool Marked(Type t)
+        {
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         private static bool IsSerializable(Type t)
@@ -219,8 +224,8 @@ namespace UnityEngine
             if (t.Namespace != null && t.Namespace.StartsWith("System"))
                 return false;
             if (t.IsValueType)
-                return t.Assembly == engineAssembly || t.IsSerializable;
-            return t.IsSerializable && !t.IsAbstract && !t.IsGenericType;
+                return t.Assembly == engineAssembly || Marked(t);
+            return Marked(t) && !t.IsAbstract && !t.IsGenericType;
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
@@ -251,7 +256,7 @@ namespace UnityEngine
             }
             if (t.Assembly == engineAssembly && t.IsValueType)
                 return value;
-            if (depth > 16 || !t.IsSerializable || (t.Namespace != null && t.Namespace.StartsWith("System")))
+            if (depth > 16 || !Marked(t) || (t.Namespace != null && t.Namespace.StartsWith("System")))
                 return value;
             object result = t.IsValueType ? value : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t));
