@@ -48,11 +48,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddObject(GameObject go)
-        {
-            roots.Add(go);
-        }
-
         internal static void AddRoot(GameObject go)
         {
             roots.Add(go);

@@ -29,7 +29,7 @@ namespace UnityEngine
         internal GameObject(string name, bool rectTransform)
         {
             this.name = name;
-            Engine.AddObject(this);
+            Engine.AddRoot(this);
             m_Transform = rectTransform ? new RectTransform() : new Transform();
             Attach(m_Transform);
         }

@@ -225,15 +225,10 @@ namespace UnityEngine
             int count = 0;
             foreach (var c in Engine.Colliders())
             {
-                if (results != null && count >= results.Length)
+                if (count >= results.Length)
                     break;
-                if (!InMask(c, layerMask) || !c.Counts || !Shape.Overlap(shape, c.GetShape()))
-                    continue;
-                if (results != null)
-                    results[count] = c;
-                count++;
-                if (results == null)
-                    break;
+                if (InMask(c, layerMask) && c.Counts && Shape.Overlap(shape, c.GetShape()))
+                    results[count++] = c;
             }
             return count;
         }
