@@ -129,22 +129,23 @@ namespace UnityEngine
         /// <summary>The application pauses or resumes: OnApplicationPause to every active script.</summary>
         public static void Pause(bool paused)
         {
-            foreach (var mb in behaviours.ToArray())
-            {
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy)
-                    Call(mb, "OnApplicationPause", paused);
-            }
+            SendToActive("OnApplicationPause", paused);
         }
 
         /// <summary>The application quits: OnApplicationQuit to every active script, then PlayerPrefs saved.</summary>
         public static void Quit()
         {
+            SendToActive("OnApplicationQuit", null);
+            PlayerPrefs.Save();
+        }
+
+        private static void SendToActive(string message, object argument)
+        {
             foreach (var mb in behaviours.ToArray())
             {
                 if (!mb.destroyed && mb.gameObject.activeInHierarchy)
-                    Call(mb, "OnApplicationQuit", null);
+                    Call(mb, message, argument);
             }
-            PlayerPrefs.Save();
         }
 
         /// <summary>Destroys every object and starts the clock again: a new, empty scene.</summary>
