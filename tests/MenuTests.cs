@@ -31,7 +31,7 @@ public class MenuTests
             Assert.Equal(UIScreenType.Tutorial, game.Screen);
             Assert.Equal("Play", game.Find<TutorialScreen>().actionMobileButtonText.text);
             Assert.True(Page(game, 1));
-            game.Run("tap NextButton", "tap NextButton");
+            game.Run("tap PrevButton", "tap NextButton", "tap NextButton", "tap NextButton");
             Assert.True(Page(game, 3));
             Assert.False(Page(game, 1));
             game.Run("tap PrevButton");
