@@ -71,7 +71,7 @@ public class SkinTests
     {
         using (var game = Menu())
         {
-            game.Run("tap skinsButton", "tap Liker/shareButton", "wait 1");
+            game.Run("tap FacebookButton", "tap Liker/shareButton", "wait 1");
             Assert.Equal(new[] { Utils.FacebookAppURL, Utils.FacebookPageURL }, Application.OpenedURLs);
             Assert.True(Opened("Liker"));
             Assert.Equal(UIScreenType.Congrats, game.Screen);
