@@ -46,6 +46,7 @@ public class SkinTests
             Assert.Equal(UIScreenType.Skins, game.Screen);
             var items = game.Find<SkinScreen>().skinItems;
             Assert.Equal(new[] { "Classic", "Hunter", "Regular", "Champion", "Star", "Liker", "Tweeter", "Streamer", "Snapper" }, items.Select(i => i.itemName.text));
+            Assert.DoesNotContain(items, i => i.googlePlayButton.isActiveAndEnabled || i.appStoreButton.isActiveAndEnabled);
 
             game.Run("tap Classic/nextButton");
             Assert.Equal(Color.green, items[0].ColorPicker.color);
