@@ -115,7 +115,7 @@ public static class Host
     public static void Tap(string name)
     {
         var button = Find<Button>(name);
-        if (button != null && button.isActiveAndEnabled && button.interactable)
+        if (button != null && button.isActiveAndEnabled && button.IsInteractable())
         {
             Safely(() => button.onClick.Invoke());
         }

@@ -77,6 +77,8 @@ public class ServiceTests
             Assert.Equal(1, FyberStandIn.StartCount(AdFormat.INTERSTITIAL));
             Assert.Equal(1, DataManager.InterstitialAdCount);
             Assert.Equal("1", FirebaseAnalytics.UserProperties["Interstitial"]);
+            game.Run("tap RateButton");
+            Assert.False(rate.panel.activeSelf);
             game.Run("wait 3", "tap RateButton");
             Assert.True(rate.panel.activeSelf);
         }

@@ -9,6 +9,17 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
+
+        // Interactable, and no CanvasGroup on this object or its parents says otherwise.
+        public bool IsInteractable()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && !g.interactable) return false;
+            }
+            return interactable;
+        }
     }
 
     public class Button : Selectable
