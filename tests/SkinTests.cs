@@ -40,7 +40,7 @@ public class SkinTests
     [Fact]
     public void SkinsScreenListsSkinsRecoloursClassicAndTheSelectedOpenedSkinIsWornNextRound()
     {
-        using (var game = Menu(root => PlayerPrefs.SetInt("Skin_Hunter", 1)))
+        using (var game = Menu(root => { PlayerPrefs.SetInt("Skin_Hunter", 1); PlayerPrefs.SetString("SelectedMultipleIndex", "Classic_1"); }))
         {
             game.Run("tap skinsButton");
             Assert.Equal(UIScreenType.Skins, game.Screen);
@@ -49,9 +49,9 @@ public class SkinTests
             Assert.DoesNotContain(items, i => i.googlePlayButton.isActiveAndEnabled || i.appStoreButton.isActiveAndEnabled);
 
             game.Run("tap Classic/nextButton");
-            Assert.Equal(Color.green, items[0].ColorPicker.color);
+            Assert.Equal(Color.yellow, items[0].ColorPicker.color);
             game.Run("tap Classic/prevButton", "tap Classic/prevButton");
-            Assert.Equal(Color.white, items[0].ColorPicker.color);
+            Assert.Equal(Color.red, items[0].ColorPicker.color);
 
             game.Run("tap Regular/selectButton");
             Assert.Equal(0, SkinStoreManager.Instance.SelectedSkinIndex);

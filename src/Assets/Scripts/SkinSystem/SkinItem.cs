@@ -273,6 +273,7 @@ public class SkinItem : MonoBehaviour
         hand1Image.sprite = skinData.SkinSprites.hands;
         hand2Image.sprite = skinData.SkinSprites.hands;
         ColorPicker.color = skinData.SkinSprites.SkinHue;
+        multipleIndex = Array.IndexOf(skinData.multipleSkinSprites, skinData.SkinSprites);
         skinData.SkinSprites = skinData.multipleSkinSprites[multipleIndex];
         itemName.text = skinData.name;
 
