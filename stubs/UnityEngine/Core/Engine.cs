@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop (not Unity API: the host calls it). Engine.Frame runs one frame of a given
 // length: time, pending Starts, Updates, coroutines, Animators, the physics step, OnGUI, end-of-frame
 // coroutines and the frame's destroys. It also sends Unity's messages (Awake, OnEnable, OnDisable, OnDestroy,
-// OnApplicationPause, OnApplicationQuit...) to the scripts' own methods by name, private ones included, and
+// OnApplicationQuit...) to the scripts' own methods by name, private ones included, and
 // logs an exception thrown by a script instead of stopping, as Unity does.
 using System;
 using System.Collections;
@@ -124,12 +124,6 @@ namespace UnityEngine
             bodies.RemoveAll(b => b.destroyed);
             animators.RemoveAll(a => a.destroyed);
             coroutines.RemoveAll(c => c.finished);
-        }
-
-        /// <summary>The application pauses or resumes: OnApplicationPause to every active script.</summary>
-        public static void Pause(bool paused)
-        {
-            SendToActive("OnApplicationPause", paused);
         }
 
         /// <summary>The application quits: OnApplicationQuit to every active script, then PlayerPrefs saved.</summary>
