@@ -201,7 +201,6 @@ namespace FyberPlugin
     public class Fyber
     {
         public string AppId { get; private set; }
-        public string SecurityToken { get; private set; }
 
         private Fyber(string appId)
         {
@@ -215,13 +214,12 @@ namespace FyberPlugin
 
         public Fyber WithSecurityToken(string securityToken)
         {
-            SecurityToken = securityToken;
             return this;
         }
 
         public Settings Start()
         {
-            FyberStandIn.RecordSdkStart(AppId, SecurityToken);
+            FyberStandIn.RecordSdkStart(AppId);
             return new Settings();
         }
     }
@@ -230,13 +228,11 @@ namespace FyberPlugin
     {
         public Settings NotifyUserOnReward(bool notify)
         {
-            FyberStandIn.NotifyUserOnReward = notify;
             return this;
         }
 
         public Settings NotifyUserOnCompletion(bool notify)
         {
-            FyberStandIn.NotifyUserOnCompletion = notify;
             return this;
         }
     }
@@ -245,7 +241,6 @@ namespace FyberPlugin
     {
         public static void EnableLogging(bool enable)
         {
-            FyberStandIn.LoggingEnabled = enable;
         }
     }
 

@@ -16,16 +16,7 @@ namespace FyberPlugin
 
         // Records: what the game did through the SDK.
         public static bool SdkStarted { get; private set; }
-        public static string AppId { get; private set; }
-        public static string SecurityToken { get; private set; }
-        public static bool NotifyUserOnReward { get; internal set; }
-        public static bool NotifyUserOnCompletion { get; internal set; }
-        public static bool LoggingEnabled { get; internal set; }
         public static bool BannerShowing { get; private set; }
-        public static int BannerShowCount { get; private set; }
-        public static int BannerHideCount { get; private set; }
-        public static int BannerDestroyCount { get; private set; }
-        public static readonly List<AdResult> Results = new List<AdResult>();
 
         // How a started rewarded video ends (the AdResult's Message): "CLOSE_ABORTED" unless a test says otherwise.
         public static string RewardedVideoEnd { get; private set; } = DefaultRewardedVideoEnd;
@@ -57,18 +48,9 @@ namespace FyberPlugin
             filled.Clear();
             requests.Clear();
             starts.Clear();
-            Results.Clear();
             RewardedVideoEnd = DefaultRewardedVideoEnd;
             SdkStarted = false;
-            AppId = null;
-            SecurityToken = null;
-            NotifyUserOnReward = false;
-            NotifyUserOnCompletion = false;
-            LoggingEnabled = false;
             BannerShowing = false;
-            BannerShowCount = 0;
-            BannerHideCount = 0;
-            BannerDestroyCount = 0;
         }
 
         public static int RequestCount(AdFormat format)
@@ -103,35 +85,23 @@ namespace FyberPlugin
 
         internal static void RecordResult(AdResult result)
         {
-            Results.Add(result);
             Log("ad finished: " + result);
         }
 
-        internal static void RecordSdkStart(string appId, string securityToken)
+        internal static void RecordSdkStart(string appId)
         {
             SdkStarted = true;
-            AppId = appId;
-            SecurityToken = securityToken;
             Log("started with app id " + appId);
         }
 
         internal static void SetBannerShowing(bool showing)
         {
             BannerShowing = showing;
-            if (showing)
-            {
-                BannerShowCount++;
-            }
-            else
-            {
-                BannerHideCount++;
-            }
             Log(showing ? "banner shown" : "banner hidden");
         }
 
         internal static void RecordBannerDestroyed()
         {
-            BannerDestroyCount++;
             BannerShowing = false;
             Log("banner destroyed");
         }
