@@ -88,14 +88,14 @@ public class RoundTests
             Vector2 moved = game.Player.position;
             Assert.InRange(moved.x, 5f, 8f);
             Assert.Equal(moved.x, moved.y, 2);
-            Assert.Equal(0f, Mathf.DeltaAngle(game.Player.rigidbody.rotation, 45f), 1);
+            Assert.Equal(45f, game.Player.rigidbody.rotation, 1);
             var pointer = game.Find<CharacterDetector>().PointerSprite;
             Assert.Equal(0f, pointer.color.a);
 
             game.Run("stick 0 0");
             TestGame.Place(bot, game.Player.position + new Vector2(0f, -4f));
             game.Run("wait 1");
-            Assert.Equal(0f, Mathf.DeltaAngle(game.Player.rigidbody.rotation, -90f), 0);
+            Assert.Equal(270f, game.Player.rigidbody.rotation, 0);
             Assert.Equal(1f, pointer.color.a);
             Assert.Equal(1f, bot.TargetPoint.color.a);
         }
