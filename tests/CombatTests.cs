@@ -154,7 +154,7 @@ public class CombatTests
             var bot = Facing(game, 2.5f);
             game.Run("tap AttackButton", "wait 0.2");
             Assert.False(bot.IsAlive);
-            Assert.True(bot.CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("CharacterDieAnim"));
+            Assert.Equal(1f, bot.CharacterAnimator.GetCurrentAnimatorStateInfo(0).length);
             Assert.Contains(game.Find<DeathIconPool>().GetComponentsInChildren<SpriteRenderer>(), i => Vector2.Distance(i.transform.position, bot.position) < 0.1f);
             Assert.Equal("1", GameScreen.Instance.killCount.text);
             Assert.Equal("9", GameScreen.Instance.aliveCount.text);

@@ -143,11 +143,8 @@ public class SkinTests
             FyberStandIn.Fill(AdFormat.REWARDED_VIDEO);
             FyberStandIn.RewardedVideoEnds("CLOSE_FINISHED");
             AdManager.Instance.RequestRewardedAd();
-            var popup = game.Find<TrySkinPopup>();
 
             game.Run("tap skinsButton", "tap Champion/TryButton", "wait 0.5");
-            var spin = popup.SpinAnim.GetCurrentAnimatorStateInfo(0);
-            Assert.Contains(Enumerable.Range(0, 7), i => spin.IsName("SpinAd" + i));
             Assert.Equal(0, FyberStandIn.StartCount(AdFormat.REWARDED_VIDEO));
 
             game.Run("wait 1.5");

@@ -33,16 +33,9 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name;
-
         public float length { get; internal set; }
 
         public float normalizedTime { get; internal set; }
-
-        public bool IsName(string name)
-        {
-            return this.name == name;
-        }
     }
 
     public class Animator : Behaviour
@@ -79,7 +72,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = clip != null ? clip.length : 0f;
-            return new AnimatorStateInfo { name = stateName, length = length, normalizedTime = length > 0f ? stateTime / length : 1f };
+            return new AnimatorStateInfo { length = length, normalizedTime = length > 0f ? stateTime / length : 1f };
         }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
