@@ -137,7 +137,7 @@ public class CombatTests
             }
             Assert.False(player.IsAlive);
             Assert.Contains(game.Find<PowerUpPool>().GetComponentsInChildren<PowerUpCollectible>(), p =>
-                p.PowerUpCollectibleType == PowerUpCollectibleType.Bubble && p.PowerUpType == type && Vector2.Distance(p.transform.position, at) <= 5f);
+                p.spriteRenderer.sprite == p.bubbleSprite && p.PowerUpType == type && Vector2.Distance(p.transform.position, at) <= 5f);
         }
     }
 

@@ -12,11 +12,9 @@ public class PowerUpCollectible : MonoBehaviour
 
     private Rigidbody2D rb;
     private PowerUpType powerUpType;
-    private PowerUpCollectibleType powerUpCollectibleType;
 
     public Rigidbody2D Rigidbody => rb;
     public PowerUpType PowerUpType => powerUpType;
-    public PowerUpCollectibleType PowerUpCollectibleType => powerUpCollectibleType;
 
     private void Awake()
     {
@@ -25,7 +23,6 @@ public class PowerUpCollectible : MonoBehaviour
 
     public void Initialize(Vector2 position, PowerUpCollectibleType collectibleType, PowerUpType type)
     {
-        powerUpCollectibleType = collectibleType;
         powerUpType = type;
 
         spriteRenderer.sprite = collectibleType == PowerUpCollectibleType.Box ? boxSprite : bubbleSprite;
