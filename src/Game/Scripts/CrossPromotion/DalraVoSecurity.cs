@@ -36,10 +36,6 @@ namespace DalraVo.Security
             {
                 aes.Key = Encoding.UTF8.GetBytes(secret);
                 int ivLength = aes.BlockSize / 8;
-                if (cipher.Length < ivLength)
-                {
-                    throw new CryptographicException("cipher text shorter than its IV");
-                }
                 byte[] iv = new byte[ivLength];
                 Array.Copy(cipher, iv, ivLength);
                 aes.IV = iv;
