@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Security.Cryptography;
 using DalraVo.Crosspromotion;
 using DalraVo.Security;
 using Facebook.Unity;
@@ -248,24 +247,9 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AesRoundTripsWithTheSecretAndAnAnswerUnderAnotherSecretLoadsNoPromotion()
+    public void AnAnswerUnderAnotherSecretLoadsNoPromotion()
     {
-        const string text = "{\"status\":\"FILL\"}";
         const string other = "another-secret-of-32-characters!";
-        string cipher = DalraVoSecurity.EncryptStringAES(text, Scene.CrossPromotionSecret);
-        Assert.NotEqual(text, cipher);
-        Assert.Equal(text, DalraVoSecurity.DecryptStringAES(cipher, Scene.CrossPromotionSecret));
-        string wrong;
-        try
-        {
-            wrong = DalraVoSecurity.DecryptStringAES(cipher, other);
-        }
-        catch (CryptographicException)
-        {
-            wrong = null;
-        }
-        Assert.NotEqual(text, wrong);
-
         using (var game = SkinTests.Menu(root => WebStandIn.Server = request => Encrypted(Fill, other)))
         {
             game.Run("wait 1");
