@@ -108,7 +108,7 @@ public class GameManager : MonoBehaviour
             Vector2 position = GetFreePosition();
             if (character == playerCharacter)
             {
-                character.Initialize(position, Values.Instance.PlayerName, skin ?? SkinStoreManager.Instance.GetSelectedSkin());
+                character.Initialize(position, Values.Instance.PlayerName, skin != null ? skin : SkinStoreManager.Instance.GetSelectedSkin());
             }
             else
             {
