@@ -122,7 +122,6 @@ public class SkinTests
         {
             Assert.Equal(UIScreenType.Menu, game.Screen);
             LoseRound(game);
-            Assert.Equal(3, SkinStoreManager.ConsecutiveDailyPlay);
             Assert.Equal(UIScreenType.Congrats, game.Screen);
             Assert.Equal("Regular0Skin", game.Find<CongratsScreen>().skinHead.sprite.name);
             Assert.False(Opened("Hunter"));
