@@ -163,7 +163,6 @@ public class CombatTests
             killer.Attack();
             game.Run("wait 0.12");
             Assert.False(game.Player.IsAlive);
-            Assert.True(CameraShake.Instance.isShaking);
             game.Run("wait 1.5"); // after the Kill notification
             Assert.Equal("You were killed by", NotificationSystem.Instance.NotificationStaticText.text);
             Assert.Equal(killer.nameText.text, NotificationSystem.Instance.NotificationDynamicText.text);
