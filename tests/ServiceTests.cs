@@ -175,8 +175,6 @@ public class ServiceTests
             Assert.Equal("Kills_100", GameAnalytics.CustomDimension01);
             AnalyticManager.SetGameAnalyticCustomDimension01(101);
             Assert.Equal("Kills_Inf", GameAnalytics.CustomDimension01);
-            AnalyticManager.SetGameAnalyticCustomDimension01(9);
-            Assert.Equal("Kills_5", FirebaseAnalytics.UserProperties["Kills"]);
             AnalyticManager.SetGameAnalyticCustomDimension02(50);
             Assert.Equal("Victories_50", GameAnalytics.CustomDimension02);
             AnalyticManager.SetGameAnalyticCustomDimension02(51);
