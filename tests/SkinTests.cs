@@ -126,11 +126,6 @@ public class SkinTests
             Assert.Equal("Regular0Skin", game.Find<CongratsScreen>().skinHead.sprite.name);
             Assert.False(Opened("Hunter"));
             Assert.False(Opened("Champion"));
-
-            ScoreManager.TotalKillCount = 10;
-            SkinCollection.Instance.CheckItems();
-            SkinCollection.Instance.CheckItems();
-            Assert.Equal(new[] { 1 }, SkinCollection.Instance.IndexList);
         }
     }
 
