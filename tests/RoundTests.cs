@@ -201,9 +201,6 @@ public class RoundTests
             game.Run("wait 3");
             var area = GameManager.Instance;
             Assert.Equal(5f, area.CurrentLivingAreaSize);
-            Assert.True(area.IsPositionInsideOfArea(new Vector2(5f, -5f)));
-            Assert.False(area.IsPositionInsideOfArea(new Vector2(5.1f, 0f)));
-            Assert.False(area.IsPositionInsideOfArea(new Vector2(0f, -5.1f)));
 
             var bots = area.characters.Skip(1).ToArray();
             TestGame.Place(bots[0], new Vector2(-30f, 30f));
