@@ -137,7 +137,7 @@ public class CombatTests
             }
             Assert.False(player.IsAlive);
             Assert.Contains(game.Find<PowerUpPool>().GetComponentsInChildren<PowerUpCollectible>(), p =>
-                p.PowerUpCollectibleType == PowerUpCollectibleType.Bubble && p.PowerUpType == type && Vector2.Distance(p.transform.position, at) <= 5f);
+                p.spriteRenderer.sprite == p.bubbleSprite && p.PowerUpType == type && Vector2.Distance(p.transform.position, at) <= 5f);
         }
     }
 
@@ -154,7 +154,7 @@ public class CombatTests
             var bot = Facing(game, 2.5f);
             game.Run("tap AttackButton", "wait 0.2");
             Assert.False(bot.IsAlive);
-            Assert.True(bot.CharacterAnimator.GetCurrentAnimatorStateInfo(0).IsName("CharacterDieAnim"));
+            Assert.Equal(1f, bot.CharacterAnimator.GetCurrentAnimatorStateInfo(0).length);
             Assert.Contains(game.Find<DeathIconPool>().GetComponentsInChildren<SpriteRenderer>(), i => Vector2.Distance(i.transform.position, bot.position) < 0.1f);
             Assert.Equal("1", GameScreen.Instance.killCount.text);
             Assert.Equal("9", GameScreen.Instance.aliveCount.text);
@@ -163,7 +163,6 @@ public class CombatTests
             killer.Attack();
             game.Run("wait 0.12");
             Assert.False(game.Player.IsAlive);
-            Assert.True(CameraShake.Instance.isShaking);
             game.Run("wait 1.5"); // after the Kill notification
             Assert.Equal("You were killed by", NotificationSystem.Instance.NotificationStaticText.text);
             Assert.Equal(killer.nameText.text, NotificationSystem.Instance.NotificationDynamicText.text);

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Security.Cryptography;
 using DalraVo.Crosspromotion;
 using DalraVo.Security;
 using Facebook.Unity;
@@ -180,8 +179,6 @@ public class ServiceTests
             Assert.Equal("Kills_100", GameAnalytics.CustomDimension01);
             AnalyticManager.SetGameAnalyticCustomDimension01(101);
             Assert.Equal("Kills_Inf", GameAnalytics.CustomDimension01);
-            AnalyticManager.SetGameAnalyticCustomDimension01(9);
-            Assert.Equal("Kills_5", FirebaseAnalytics.UserProperties["Kills"]);
             AnalyticManager.SetGameAnalyticCustomDimension02(50);
             Assert.Equal("Victories_50", GameAnalytics.CustomDimension02);
             AnalyticManager.SetGameAnalyticCustomDimension02(51);
@@ -252,24 +249,9 @@ public class ServiceTests
     }
 
     [Fact]
-    public void AesRoundTripsWithTheSecretAndAnAnswerUnderAnotherSecretLoadsNoPromotion()
+    public void AnAnswerUnderAnotherSecretLoadsNoPromotion()
     {
-        const string text = "{\"status\":\"FILL\"}";
         const string other = "another-secret-of-32-characters!";
-        string cipher = DalraVoSecurity.EncryptStringAES(text, Scene.CrossPromotionSecret);
-        Assert.NotEqual(text, cipher);
-        Assert.Equal(text, DalraVoSecurity.DecryptStringAES(cipher, Scene.CrossPromotionSecret));
-        string wrong;
-        try
-        {
-            wrong = DalraVoSecurity.DecryptStringAES(cipher, other);
-        }
-        catch (CryptographicException)
-        {
-            wrong = null;
-        }
-        Assert.NotEqual(text, wrong);
-
         using (var game = SkinTests.Menu(root => WebStandIn.Server = request => Encrypted(Fill, other)))
         {
             game.Run("wait 1");

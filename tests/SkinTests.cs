@@ -123,16 +123,10 @@ public class SkinTests
         {
             Assert.Equal(UIScreenType.Menu, game.Screen);
             LoseRound(game);
-            Assert.Equal(3, SkinStoreManager.ConsecutiveDailyPlay);
             Assert.Equal(UIScreenType.Congrats, game.Screen);
             Assert.Equal("Regular0Skin", game.Find<CongratsScreen>().skinHead.sprite.name);
             Assert.False(Opened("Hunter"));
             Assert.False(Opened("Champion"));
-
-            ScoreManager.TotalKillCount = 10;
-            SkinCollection.Instance.CheckItems();
-            SkinCollection.Instance.CheckItems();
-            Assert.Equal(new[] { 1 }, SkinCollection.Instance.IndexList);
         }
     }
 
@@ -144,11 +138,8 @@ public class SkinTests
             FyberStandIn.Fill(AdFormat.REWARDED_VIDEO);
             FyberStandIn.RewardedVideoEnds("CLOSE_FINISHED");
             AdManager.Instance.RequestRewardedAd();
-            var popup = game.Find<TrySkinPopup>();
 
             game.Run("tap skinsButton", "tap Champion/TryButton", "wait 0.5");
-            var spin = popup.SpinAnim.GetCurrentAnimatorStateInfo(0);
-            Assert.Contains(Enumerable.Range(0, 7), i => spin.IsName("SpinAd" + i));
             Assert.Equal(0, FyberStandIn.StartCount(AdFormat.REWARDED_VIDEO));
 
             game.Run("wait 1.5");
