@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour
     //A random position clear of walls, boxes, trees and the characters already placed
     private Vector2 GetFreePosition()
     {
-        int mask = 1 << GameLayers.Wall.Value | 1 << GameLayers.Box.Value | 1 << GameLayers.Tree.Value | 1 << GameLayers.Character.Value | 1 << GameLayers.HitBox.Value;
+        int mask = 1 << GameLayers.Wall.Value | 1 << GameLayers.Box.Value | 1 << GameLayers.Tree.Value | 1 << GameLayers.Character.Value | 1 << GameLayers.HitBox.Value | 1 << GameLayers.Weapon.Value;
         Vector2 position = GetRandomPosition(8.0f);
         for (int i = 0; i < spawnTries; i++)
         {
