@@ -19,7 +19,7 @@ public class CombatTests
         return GameManager.Instance.characters[i];
     }
 
-    /// <summary>Puts a bot the given distance in front of the player (bots don't walk).</summary>
+    /// <summary>Puts a bot the given distance in front of the player (from there it goes its own way).</summary>
     private static Character Facing(TestGame game, float distance, int i = 1)
     {
         var player = game.Player;
@@ -71,7 +71,7 @@ public class CombatTests
             Assert.Equal(new Color(1f, 0.5725f, 0.5725f, 0.7f), bot.CharacterParts[4].color);
             Assert.True(bot.healthBar.size.x < 5f);
             Assert.NotEmpty(game.Find<BloodPool>().GetComponentsInChildren<SpriteRenderer>());
-            Assert.Equal(100, game.Player.Health);
+            Assert.Equal(90, game.Player.Health); // the bot's blow back only: the player's own swing spares it
             game.Run("wait 0.2");
             Assert.Equal(Color.white, bot.CharacterParts[4].color);
         }
@@ -127,14 +127,10 @@ public class CombatTests
             Assert.Equal(type + " power-up", PowerUpAnimScript.Instance.PowerUpDescription.text);
             Assert.True(GameScreen.Instance.powerUps.Single(p => p.PowerUpType == type).gameObject.activeSelf);
 
-            // A bot's blows (bots don't fight by themselves) kill the player: its power-up drops as a bubble.
-            var bot = Facing(game, 2.5f);
+            // A bot in front of the player kills it with its own blows: its power-up drops as a bubble.
+            Facing(game, 2.5f);
             Vector2 at = player.position;
-            for (int i = 0; i < 5 && player.IsAlive; i++)
-            {
-                bot.Attack();
-                game.Run("wait 0.5");
-            }
+            game.Run("wait 2");
             Assert.False(player.IsAlive);
             Assert.Contains(game.Find<PowerUpPool>().GetComponentsInChildren<PowerUpCollectible>(), p =>
                 p.spriteRenderer.sprite == p.bubbleSprite && p.PowerUpType == type && Vector2.Distance(p.transform.position, at) <= 5f);
@@ -147,10 +143,11 @@ public class CombatTests
     }
 
     [Fact]
-    public void KillingABotCountsAndPlaysItsDeathAndABotsKillingBlowShakesTheCameraAndTellsThePlayer()
+    public void KillingABotCountsAndPlaysItsDeathAndABotThatKillsThePlayerByItselfIsNamed()
     {
         using (var game = Round(Frail))
         {
+            game.Player.AddHealth(10); // outlives the bot's blow back
             var bot = Facing(game, 2.5f);
             game.Run("tap AttackButton", "wait 0.2");
             Assert.False(bot.IsAlive);
@@ -159,11 +156,12 @@ public class CombatTests
             Assert.Equal("1", GameScreen.Instance.killCount.text);
             Assert.Equal("9", GameScreen.Instance.aliveCount.text);
 
-            var killer = Facing(game, 2.5f, 2);
-            killer.Attack();
-            game.Run("wait 0.12");
+            // Another bot walks up to the player and kills it with its own attack.
+            var killer = Facing(game, 4f, 2);
+            game.Run("wait 0.5");
             Assert.False(game.Player.IsAlive);
-            game.Run("wait 1.5"); // after the Kill notification
+            Assert.Equal(1, killer.KillCount);
+            game.Run("wait 1.2"); // after the Kill notification
             Assert.Equal("You were killed by", NotificationSystem.Instance.NotificationStaticText.text);
             Assert.Equal(killer.nameText.text, NotificationSystem.Instance.NotificationDynamicText.text);
         }
@@ -199,7 +197,7 @@ public class CombatTests
     [Fact]
     public void CharactersInABushAreNotAimedAtAndTreesFadeForThePlayer()
     {
-        using (var game = Round())
+        using (var game = Round(root => TestGame.Find<Values>(root).AiCount = 1))
         {
             var player = game.Player;
             var trees = game.Find<MapGenerator>().TreeContainer;
@@ -215,6 +213,15 @@ public class CombatTests
             game.Run("wait 0.2");
             Assert.False(bot.Hiding);
             Assert.Equal(1f, ((AICharacter)bot).TargetPoint.color.a);
+
+            // Nor does a bot go for the player hidden in the bush.
+            TestGame.Place(player, bush.transform.position);
+            TestGame.Place(bot, (Vector2)bush.transform.position + new Vector2(3f, 0f));
+            game.Run("wait 0.2");
+            int health = player.Health;
+            game.Run("wait 0.5");
+            Assert.Equal(health, player.Health);
+            TestGame.Place(bot, player.position + new Vector2(0f, 100f)); // away from the player's walk
 
             var tree = trees.Cast<Transform>().First(t => t.CompareTag("SmallTree")).GetComponent<SpriteRenderer>();
             TestGame.Place(player, tree.transform.position);
@@ -239,8 +246,8 @@ public class CombatTests
             Assert.NotNull(capture.ScreenshotTexture);
             Assert.Same(capture.ScreenshotTexture, GameScreen.Instance.screenshotImage.texture);
 
-            // The bot strikes (bots don't fight by themselves): a defeat, ranked second.
-            Facing(game, 2.5f).Attack();
+            // The bot strikes by itself: a defeat, ranked second.
+            Facing(game, 2.5f);
             game.Run("wait 2.5");
             Assert.Equal(UIScreenType.Result, game.Screen);
             Assert.Equal("#2", ScreenshotScoreboard.Instance.rankText.text);
@@ -265,6 +272,7 @@ public class CombatTests
             TestGame.Find<Values>(root).AiCount = 2;
         }))
         {
+            game.Player.AddHealth(20); // outlives the bots' blows back
             Facing(game, 2.5f, 1);
             game.Run("tap AttackButton", "wait 0.5");
             Assert.False(GameManager.Instance.screenshotTaken);
@@ -307,9 +315,17 @@ public class CombatTests
     [Fact]
     public void BulletsDoLessDamageFarAway()
     {
-        using (var game = Round(root => Ammo(root, 9)))
+        // One bot, that walks straight at the middle of a closed area, where the player stands (no border damage).
+        using (var game = Round(root =>
+        {
+            Ammo(root, 9);
+            var values = TestGame.Find<Values>(root);
+            values.AiCount = 1;
+            values.MinLivingAreaSize = values.LivingAreaClosingTime = values.OutsideDamage = 0;
+        }))
         {
             StandOn(game, IdleWeapon(game, RangeWeaponType.Triple));
+            TestGame.Place(game.Player, Vector2.zero);
             var bot = Facing(game, 6f);
             game.Run("tap AttackButton", "wait 0.7");
             int near = 1000 - bot.Health;
@@ -349,10 +365,8 @@ public class CombatTests
             {
                 Vector2 start = player.position;
                 var bot = Bot();
-                TestGame.Place(bot, start + new Vector2(6f, 0f));
-                bot.MoveDirection = Vector2.left; // bots don't walk: this one walks into the player
+                TestGame.Place(bot, start + new Vector2(6f, 0f)); // it walks into the player
                 game.Run("stick 1 0", "wait 0.7", "stick 0 0");
-                bot.MoveDirection = Vector2.zero;
                 Assert.Equal(pushed, player.position.x < start.x + 2f);
                 game.Run("tap SecondaryButton");
             }

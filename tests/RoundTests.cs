@@ -94,8 +94,8 @@ public class RoundTests
 
             game.Run("stick 0 0");
             TestGame.Place(bot, game.Player.position + new Vector2(0f, -4f));
-            game.Run("wait 1");
-            Assert.Equal(270f, game.Player.rigidbody.rotation, 0);
+            game.Run("wait 0.3"); // the bot walks up, still below
+            Assert.InRange(game.Player.rigidbody.rotation, 260f, 280f);
             Assert.Equal(1f, pointer.color.a);
             Assert.Equal(1f, bot.TargetPoint.color.a);
         }
@@ -163,6 +163,7 @@ public class RoundTests
             var bots = GameManager.Instance.characters.Skip(1).ToArray();
             TestGame.Place(game.Player, Vector2.zero);
             TestGame.Place(bots[0], new Vector2(2f, 0f));
+            game.Player.AddHealth(10); // outlives the bot's blow back
             game.Run("tap AttackButton", "wait 0.5");
             Assert.False(bots[0].IsAlive);
             TestGame.Place(bots[1], new Vector2(0f, 150f));
@@ -213,6 +214,8 @@ public class RoundTests
             Assert.InRange(plain, 20, 30);
             Assert.Equal(plain * 6 / 10, masked);
             Assert.Equal(before[2], bots[1].Health);
+            // The bot outside walks in towards the closed area
+            Assert.InRange(Vector2.Distance(bots[0].position, Vector2.zero), 0f, 20f);
         }
     }
 
@@ -260,11 +263,11 @@ public class RoundTests
             Assert.Equal(player, (Vector2)camera.transform.position);
             Assert.Equal(-10f, camera.transform.position.z);
 
-            // Bots have no behaviour of their own: this one is put beside the player and swings at it.
+            // A bot put beside the player swings at it by itself; once it has hit, it is put out of reach.
             var bot = GameManager.Instance.characters[1];
             TestGame.Place(bot, player + new Vector2(2f, 0f));
-            bot.Attack();
             Until(game, () => game.Player.Health < 100);
+            TestGame.Place(bot, player + new Vector2(0f, 100f));
             Assert.True(CameraShake.Instance.isShaking);
             game.Run("wait 0.05");
             Assert.NotEqual(player, (Vector2)camera.transform.position);

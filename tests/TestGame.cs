@@ -78,7 +78,7 @@ public sealed class TestGame : IDisposable
         Assert.Equal(UIScreenType.Game, Screen);
     }
 
-    /// <summary>Puts a character's body somewhere (test arrangement: bots don't walk).</summary>
+    /// <summary>Puts a character's body somewhere (test arrangement).</summary>
     public static void Place(Character c, Vector2 position)
     {
         c.position = position;
