@@ -23,7 +23,7 @@ namespace UnityEngine
         private static string storePath;
 
         private static string DefaultPath =>
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "galnelio", "playerprefs.json");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "galnelio", "playerprefs.json");
 
         // Stand-in hook (not Unity API): use the store kept in the file at `path` (loaded now, empty
         // if the file is missing); `null` = an empty store in memory only. Before any call the store
