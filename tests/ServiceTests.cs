@@ -235,16 +235,25 @@ public class ServiceTests
     public void CrossPromotionTakesACachedIconWithoutDownloadingIt()
     {
         string icon = Convert.ToBase64String(new Texture2D(8, 8).EncodeToPNG());
-        using (var game = SkinTests.Menu(root =>
+        // the second load keeps the handler's statics, as a scene reload does
+        for (int load = 0; load < 2; load++)
         {
-            PlayerPrefs.SetString("c1-icon-3", icon);
-            WebStandIn.Server = request => request.url.Contains("/ad?") ? Encrypted(Fill) : null;
-        }))
-        {
-            game.Run("wait 1");
-            Assert.Single(WebStandIn.Requests);
-            Assert.True(CrossPromotionHandler.Instance.IsAdLoaded());
-            Assert.Equal(36f, ((RectTransform)game.Find<CrossPromotionButton>().GetComponentInChildren<UnityEngine.UI.Button>().transform).anchoredPosition.x);
+            using (var game = SkinTests.Menu(root =>
+            {
+                PlayerPrefs.SetString("c1-icon-3", icon);
+                WebStandIn.Server = request => request.url.Contains("/ad?") ? Encrypted(Fill) : null;
+            }))
+            {
+                game.Run("wait 1");
+                Assert.Single(WebStandIn.Requests);
+                Assert.True(CrossPromotionHandler.Instance.IsAdLoaded());
+                Assert.Equal(36f, ((RectTransform)game.Find<CrossPromotionButton>().GetComponentInChildren<UnityEngine.UI.Button>().transform).anchoredPosition.x);
+
+                // a second handler awakes and goes: the first keeps its ad
+                UnityEngine.Object.Instantiate(CrossPromotionHandler.Instance, null);
+                game.Run("wait 0.1");
+                Assert.True(CrossPromotionHandler.Instance.IsAdLoaded());
+            }
         }
     }
 
@@ -292,6 +301,12 @@ public class ServiceTests
             Assert.Equal("newsletter", clown.getString("utm_source"));
             Assert.Equal("email", clown.getString("utm_medium"));
             Assert.True(Designed("Attribution:newsletter:email:clown_null"));
+
+            // a key without a value, a repeated key (the last counts), a single encoded pair
+            clown.onInstallHandler("utm_source=ads&utm_medium=&utm_source=google-play&utm_campaign=spring");
+            Assert.True(Designed("Attribution:google-play:clown_null:spring"));
+            clown.onInstallHandler("utm_source%3Dnewsletter");
+            Assert.Equal("newsletter", clown.getString("utm_source"));
         }
     }
 }

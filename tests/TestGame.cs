@@ -2,8 +2,6 @@
 // cleared, the scene built as the start builds it — driven through the start's own host commands.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using DalraVo.Crosspromotion;
 using Facebook.Unity;
 using Firebase.Analytics;
 using FyberPlugin;
@@ -36,8 +34,6 @@ public sealed class TestGame : IDisposable
         WebStandIn.Server = null;
         WebStandIn.Requests.Clear();
         Input.SetTouches();
-        // The handler's static headers outlive a scene, as they would a Unity scene reload.
-        ((Dictionary<string, string>)typeof(CrossPromotionHandler).GetField("headers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 
         Host.Output = Output.Add;
         Root = Scene.Build(configure);

@@ -74,21 +74,19 @@ public class ClownAttribution : MonoBehaviour
 
             if (ReferrerLink.Contains("%3D") && ReferrerLink.Contains("%26"))
             {
-                words = ReferrerLink.Split(new[] { "%3D", "%26", " " }, StringSplitOptions.None);
+                words = ReferrerLink.Split(new[] { "%26", " " }, StringSplitOptions.None);
             }
             else
             {
-                words = ReferrerLink.Split(new[] { "&", "=", " " }, StringSplitOptions.None);
+                words = ReferrerLink.Split(new[] { "&", " " }, StringSplitOptions.None);
             }
 
             words = words.Where(x => x != string.Empty).ToArray();
 
             for (int i = 0; i < words.Length; i++)
             {
-                if (i % 2 == 0)
-                {
-                    ReferrerMap.Add(words[i], words[i + 1]);
-                }
+                string[] pair = words[i].Split(new[] { "%3D", "=" }, 2, StringSplitOptions.None);
+                ReferrerMap[pair[0]] = pair.Length > 1 ? pair[1] : string.Empty;
             }
         }
     }

@@ -134,11 +134,15 @@ namespace DalraVo.Crosspromotion
                 // set instance to this
                 instance = this;
             else // otherwise destroy this object
+            {
                 Destroy(gameObject);
+                enabled = false;
+                return;
+            }
 
             advertisingId = null;
 
-            headers.Add("Content-Type", "application/json");
+            headers["Content-Type"] = "application/json";
             runtimePlatform = Application.platform.ToString();
 #if !UNITY_EDITOR && UNITY_ANDROID
             runtimePlatform = RuntimePlatform.Android.ToString();
