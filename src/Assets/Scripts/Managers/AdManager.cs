@@ -274,6 +274,8 @@ public class AdManager : MonoBehaviour {
 			instance = this;
 		} else {
 			Destroy (gameObject);
+			enabled = false;
+			return;
 		}
 		FyberPlugin.Fyber.With(APP_ID).WithSecurityToken(SECURITY_TOKEN).Start().NotifyUserOnReward (false).NotifyUserOnCompletion (false);
 		FyberPlugin.FyberLogger.EnableLogging (false);
@@ -383,9 +385,6 @@ public class AdManager : MonoBehaviour {
 			bannerAdRequestCallback.bannerAd.DisplayAtTop().Start();
 			if (bannerAdRequestCallback.canShow) {
 				ShowBannerAd();
-				if (OnBannerShow != null) {
-					OnBannerShow();
-				}
 			} else {
 				HideBannerAd();
 			}

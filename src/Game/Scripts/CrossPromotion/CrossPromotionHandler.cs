@@ -230,6 +230,7 @@ namespace DalraVo.Crosspromotion
             result = null;
 
             StopAllCoroutines();
+            clickSending = false;
             StartCoroutine(DataFromServer(requestTimeout));
         }
 
@@ -404,6 +405,8 @@ namespace DalraVo.Crosspromotion
             }
             else
             {
+                // the download brings its own texture
+                Destroy(texture);
                 WWW www = new WWW(url);
                 yield return www;
 
