@@ -40,7 +40,7 @@ public class SkinTests
     [Fact]
     public void SkinsScreenListsSkinsRecoloursClassicAndTheSelectedOpenedSkinIsWornNextRound()
     {
-        using (var game = Menu(root => { PlayerPrefs.SetInt("Skin_Hunter", 1); PlayerPrefs.SetString("SelectedMultipleIndex", "Classic_1"); }))
+        using (var game = Menu(root => { PlayerPrefs.SetInt("Skin_Hunter", 1); PlayerPrefs.SetString("SelectedMultipleIndex_Classic", "Classic_1"); }))
         {
             game.Run("tap skinsButton");
             Assert.Equal(UIScreenType.Skins, game.Screen);
@@ -50,6 +50,12 @@ public class SkinTests
 
             game.Run("tap Classic/nextButton");
             Assert.Equal(Color.yellow, items[0].ColorPicker.color);
+            // A second multi-colour skin keeps its own colour.
+            var other = ScriptableObject.CreateInstance<SkinSettings>();
+            other.name = "Other";
+            other.skinType = SkinType.Multiple;
+            other.multipleSkinSprites = new[] { new SkinSprites { skinName = "Other" } };
+            Assert.Same(other.multipleSkinSprites[0], other.SkinSprites);
             game.Run("tap Classic/prevButton", "tap Classic/prevButton");
             Assert.Equal(Color.red, items[0].ColorPicker.color);
 

@@ -39,8 +39,8 @@ public class SkinSettings : ScriptableObject
 
     public string selectedMultipleIndex
     {
-        get { return PlayerPrefs.GetString("SelectedMultipleIndex", $"{multipleSkinSprites[0].skinName}_{multipleSkinSprites[0].index}"); }
-        set { PlayerPrefs.SetString("SelectedMultipleIndex", value); }
+        get { return PlayerPrefs.GetString($"SelectedMultipleIndex_{name}", $"{multipleSkinSprites[0].skinName}_{multipleSkinSprites[0].index}"); }
+        set { PlayerPrefs.SetString($"SelectedMultipleIndex_{name}", value); }
     }
 
     public SkinSprites RandomMultipleSkinSprite()
