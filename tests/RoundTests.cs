@@ -275,6 +275,16 @@ public class RoundTests
             game.Run("wait 0.5");
             Assert.False(CameraShake.Instance.isShaking);
             Assert.Equal(player, (Vector2)camera.transform.position);
+
+            // A patrol stopped by its interrupt patrols again when started again.
+            var patrol = PatrollingCamera.Instance;
+            patrol.StartCamPatrol();
+            patrol.interrupt = true;
+            game.Run("wait 0.1");
+            Assert.False(patrol.isPatrolling);
+            patrol.StartCamPatrol();
+            game.Run("wait 0.1");
+            Assert.True(patrol.isPatrolling);
         }
     }
 

@@ -85,6 +85,9 @@ public class PatrollingCamera : MonoBehaviour {
     public void StartCamPatrol()
     {
         isPatrolling = true;
+        interrupt = false;
+        targetPos = Random.insideUnitCircle * GameManager.Instance.CurrentLivingAreaSize;
+        targetPos = new Vector3(targetPos.x, targetPos.y, -10);
     }
 
     public void StopCamPatrol()
