@@ -246,6 +246,10 @@ public class CaptureScreenshot : MonoBehaviour
 
         result.ReadPixels(texR, 0, 0, true);
 
+        RenderTexture rtt = RenderTexture.active;
+        RenderTexture.active = null;
+        Destroy(rtt);
+
         return result;
     }
 

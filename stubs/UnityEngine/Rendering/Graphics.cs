@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Graphics
     {
-        public static void SetRenderTarget(RenderTexture rt) { }
+        public static void SetRenderTarget(RenderTexture rt) { RenderTexture.active = rt; }
         public static void DrawTexture(Rect screenRect, Texture texture) { }
     }
 

@@ -182,8 +182,7 @@ public class MenuScreen : UIScreen
         {
             LoadingBackground.color = Color.Lerp(LoadingBackground.color,
                 target, 5f * Time.deltaTime);
-            if (LoadingBackground.color.a == 1f ||
-                LoadingBackground.color.a == 0f ||
+            if (Mathf.Abs(LoadingBackground.color.a - target.a) < 0.01f ||
                 !backIsStarted)
             {
                 LoadingBackground.color = target;

@@ -25,6 +25,7 @@ public class NotificationSystem : MonoBehaviour
     public List<Notification> Notifications;
 
     Queue<Notification> _notificationQueue = new Queue<Notification>();
+    Queue<int> _fontSizeQueue = new Queue<int>();
 
     bool isAnimationPlaying = false;
 
@@ -42,6 +43,7 @@ public class NotificationSystem : MonoBehaviour
     {
         NotificationAnimController.SetBool("isPlaying", false);
         _notificationQueue = new Queue<Notification>();
+        _fontSizeQueue = new Queue<int>();
         isAnimationPlaying = false;
     }
 
@@ -66,39 +68,39 @@ public class NotificationSystem : MonoBehaviour
     public void PushNotification(NotificationType _type)
     {
         this.gameObject.SetActive(true);
-        NotificationDynamicText.fontSize = 25;
         Notification _notification = GetNotification(_type);
         _notificationQueue.Enqueue(_notification);
+        _fontSizeQueue.Enqueue(25);
     }
 
     public void PushNotification(NotificationType _type, string _name)
     {
         this.gameObject.SetActive(true);
-        NotificationDynamicText.fontSize = 25;
         Notification _notification = GetNotification(_type);
         _notification._messageDynamic = _name;
         _notificationQueue.Enqueue(_notification);
+        _fontSizeQueue.Enqueue(25);
     }
 
     public void PushNotification(NotificationType _type, string _name, Sprite _icon)
     {
         this.gameObject.SetActive(true);
-        NotificationDynamicText.fontSize = 30;
         Notification _notification = GetNotification(_type);
         _notification._image = _icon;
         _notification._messageDynamic = _name;
         _notificationQueue.Enqueue(_notification);
+        _fontSizeQueue.Enqueue(30);
     }
 
     public void PushNotification(NotificationType _type, string _name, Sprite _icon, string _staticText)
     {
         this.gameObject.SetActive(true);
-        NotificationDynamicText.fontSize = 30;
         Notification _notification = GetNotification(_type);
         _notification._image = _icon;
         _notification._messageDynamic = _name;
         _notification._messageStatic = _staticText;
         _notificationQueue.Enqueue(_notification);
+        _fontSizeQueue.Enqueue(30);
 
     }
 
@@ -109,6 +111,7 @@ public class NotificationSystem : MonoBehaviour
         NotificationIcon.sprite = _notification._image;
         NotificationStaticText.text = _notification._messageStatic;
         NotificationDynamicText.text = _notification._messageDynamic;
+        NotificationDynamicText.fontSize = _fontSizeQueue.Dequeue();
         NotificationAnimController.Play("NotificationPopupAnim", -1, 0f);
         yield return new WaitForSeconds(1.55f);
         isAnimationPlaying = false;

@@ -694,7 +694,7 @@ public class SkinItem : MonoBehaviour
         SelectItem();
 
         conditionArea.SetActive(false);
-        Lock.SetActive(true);
+        Lock.SetActive(false);
 
         lockImage.SetActive(false);
     }
