@@ -338,6 +338,22 @@ public class CombatTests
     }
 
     [Fact]
+    public void ABulletHurtsOneOfTwoCharactersItTouchesAtOnce()
+    {
+        using (var game = Round(root =>
+        {
+            Ammo(root, 1);
+            TestGame.Find<GameManager>(root).MeleeWeapons[0].damage = 0; // only the bullet hurts
+        }))
+        {
+            StandOn(game, IdleWeapon(game, RangeWeaponType.MiniGun));
+            var bots = new[] { Facing(game, 6f, 1), Facing(game, 6f, 2) };
+            game.Run("tap AttackButton", "wait 0.3");
+            Assert.Single(bots, b => b.Health < 1000);
+        }
+    }
+
+    [Fact]
     public void ShieldTakesItsShareOfABlowAndRegenHealsEverySecond()
     {
         using (var game = Round(root => TestGame.Find<Values>(root).CharacterHealth = 50))

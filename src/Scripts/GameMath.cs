@@ -32,7 +32,7 @@ public static class GameMath
 
 	public static float AngleOfPoints(Vector3 v1, Vector3 v2)
 	{
-		return Mathf.Acos(VectorDot(v2: new Vector3(v1.x + 1f, 0f, 0f), v1: new Vector3(v2.x - v1.x, v2.y - v1.y, v2.z - v1.z)) / (VectorNorm(new Vector3(v2.x - v1.x, v2.y - v1.y, v2.z - v1.z)) * VectorNorm(new Vector3(v1.x + 1f, 0f, 0f)))) * 57.295776f - 90f;
+		return Mathf.Acos(VectorDot(v2: new Vector3(1f, 0f, 0f), v1: new Vector3(v2.x - v1.x, v2.y - v1.y, v2.z - v1.z)) / (VectorNorm(new Vector3(v2.x - v1.x, v2.y - v1.y, v2.z - v1.z)) * VectorNorm(new Vector3(1f, 0f, 0f)))) * 57.295776f - 90f;
 	}
 
 	public static float AngleOfVectors(Vector3 v1, Vector3 v2)

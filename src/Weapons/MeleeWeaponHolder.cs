@@ -15,7 +15,7 @@ public class MeleeWeaponHolder : WeaponHolder
 
     void Awake()
     {
-        enemies = new Collider2D[3];
+        enemies = new Collider2D[Values.Instance.AiCount + 1];
     }
 
     public void SetWeapon(MeleeWeaponData data)

@@ -610,13 +610,13 @@ public class Character : MonoBehaviour
 
             if (BoostEnabled)
             {
-                BoostDuration -= 0.016f;
+                BoostDuration -= 0.96f * Time.deltaTime;
             }
             else
             {
                 if (BoostDuration < Values.Instance.SpeedBoostDuration)
                 {
-                    BoostDuration += 0.0106666675f;
+                    BoostDuration += 0.64f * Time.deltaTime;
                 }
             }
 

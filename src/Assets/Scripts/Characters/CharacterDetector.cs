@@ -96,7 +96,7 @@ public class CharacterDetector : MonoBehaviour
     /// </summary>
     private void AutoTargetDetection()
     {
-        var pos = transform.localPosition;
+        var pos = transform.position;
 
         //Once for assignment
         for (int i = 1; i < hits.Length; i++)

@@ -15,7 +15,7 @@ public class Bazooka : RangeWeapon {
             transform.position = weaponHolder.position + (weaponHolder.Direction) * 2f;
             rigidbody.velocity = weaponHolder.Direction * speed;
 
-            StartCoroutine(WaitForDie(weaponHolder.position + weaponHolder.Direction * data.range));
+            StartCoroutine(WaitForDie(weaponHolder.position));
         }
 
     }
@@ -32,7 +32,7 @@ public class Bazooka : RangeWeapon {
 
     private System.Collections.IEnumerator WaitForDie(Vector3 position) {
         float remainingDistance = 0;
-        while ((remainingDistance = (data.range - Vector3.Distance(weaponHolder.position, transform.position))) > 0) {
+        while ((remainingDistance = (data.range - Vector3.Distance(position, transform.position))) > 0) {
             yield return null;
         }
         remainingDistance = 0;

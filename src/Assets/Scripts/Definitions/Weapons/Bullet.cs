@@ -36,6 +36,7 @@ public class Bullet : MonoBehaviour {
         this.damage = damage;
         this.range = range;
         this.minDamageRange = minDamageRange;
+        travelDistance = 0;
         dieRoutine = StartCoroutine(WaitForDie(position));
         tail.enabled = true;
         IsAlive = true;
@@ -69,6 +70,9 @@ public class Bullet : MonoBehaviour {
     }
 
     private void OnTriggerEnter2D(Collider2D coll) {
+        if (!IsAlive) {
+            return;
+        }
         if (coll.gameObject.layer == GameLayers.Wall.Value) {
             if (coll.CompareTag("Wall")) {
                 Die();
