@@ -433,9 +433,10 @@ namespace UnityEngine
                     co.operation = operation;
                     break;
                 case CustomYieldInstruction custom:
+                    // asked at once, as Unity does: one that need not wait goes on in this frame
                     co.custom = custom;
-                    if (custom is WaitForSecondsRealtime && !custom.keepWaiting)
-                        co.custom = null;
+                    if (!custom.keepWaiting)
+                        Step(co);
                     break;
                 case IEnumerator nested:
                     StartCoroutine(co.owner, nested, co);

@@ -76,6 +76,7 @@ public class Character : MonoBehaviour
 
     private bool isLerpRotationInterrupted;
     protected bool isLerpActive;
+    private Coroutine lerpRotationRoutine;
 
     protected Character _target;
     private int enemyCount;
@@ -749,15 +750,15 @@ public class Character : MonoBehaviour
         if (!isLerpActive)
         {
             isLerpActive = true;
-            StartCoroutine(coroutine);
+            lerpRotationRoutine = StartCoroutine(coroutine);
         }
         else
         {
-            StopCoroutine(coroutine);
+            StopCoroutine(lerpRotationRoutine);
             RotationLerpInterrupt();
 
             isLerpActive = true;
-            StartCoroutine(coroutine);
+            lerpRotationRoutine = StartCoroutine(coroutine);
         }
     }
 
@@ -775,6 +776,8 @@ public class Character : MonoBehaviour
     /// <returns></returns>
     private IEnumerator LerpRotation()
     {
+        // the lerp that this one replaces was stopped before it could take its interrupt
+        isLerpRotationInterrupted = false;
         yield return new WaitUntil(() =>
         {
             rotationDirection = Vector3.Lerp(rotationDirection, moveDirection, 0.5f * Time.deltaTime);
