@@ -74,10 +74,10 @@ public class CongratsScreen : UIScreen
 				if ((UnityEngine.Object)CaptureScreenshot.instance.SkinShotTexture != (UnityEngine.Object)null)
 				{
 					UM_ShareUtility.InstagramShare("Hey! Check out #galnelio. I've got a new skin! " + Utils.StorePageURL, CaptureScreenshot.instance.SkinShotTexture);
-					instagramButton.enabled = true;
 					AnalyticManager.SendEvent($"UI_Button_UnlockedSkinPopup_Instagram_{nameOfSkin}");
 					AnalyticManager.LogUI_ButtonEvent("UnlockedSkinPopup", "Instagram", new AnalyticExtra("SkinName", nameOfSkin));
 				}
+				instagramButton.enabled = true;
 			});
 		}
 		else

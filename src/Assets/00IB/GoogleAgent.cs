@@ -63,5 +63,6 @@ public class GoogleAgent : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

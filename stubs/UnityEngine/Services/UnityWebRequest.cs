@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private UnityWebRequestAsyncOperation operation;
@@ -49,6 +49,13 @@ namespace UnityEngine.Networking
 
         // Unity's older name for SendWebRequest.
         public UnityWebRequestAsyncOperation Send() => SendWebRequest();
+
+        // Releases the handlers, as Unity does with their native buffers.
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
+        }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW and WWWForm: a GET (or a POST with a body) that goes to the web stand-in
 // (UnityEngine.Networking.WebStandIn, shared with UnityWebRequest) and is done at once.
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text;
@@ -7,9 +8,9 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
-        private readonly byte[] body;
+        private byte[] body;
 
         public WWW(string url) : this(url, null, "GET") { }
 
@@ -39,6 +40,9 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !isDone;
+
+        // Releases the downloaded body.
+        public void Dispose() => body = null;
     }
 
     public class WWWForm

@@ -365,6 +365,7 @@ namespace DalraVo.Crosspromotion
             {
                 Debug.Log(string.Format("unknown response -> code : {0} - text : {1}", request.responseCode, string.IsNullOrEmpty(request.downloadHandler.text) ? request.error : request.downloadHandler.text));
             }
+            request.Dispose();
         }
 
         string GetConnetionType()
@@ -410,10 +411,9 @@ namespace DalraVo.Crosspromotion
                 WWW www = new WWW(url);
                 yield return www;
 
-                if (string.IsNullOrEmpty(www.error) && www.texture != null)
+                // each read of www.texture makes a new texture: read it once
+                if (string.IsNullOrEmpty(www.error) && (texture = www.texture) != null)
                 {
-                    texture = www.texture;
-
                     PlayerPrefs.SetString(filename, Convert.ToBase64String(texture.EncodeToPNG()));
                     callback(texture);
                 }
@@ -422,6 +422,7 @@ namespace DalraVo.Crosspromotion
                     Debug.Log(www.error);
                     callback(null);
                 }
+                www.Dispose();
             }
         }
 
@@ -488,6 +489,7 @@ namespace DalraVo.Crosspromotion
                         }
 
                     }
+                    request.Dispose();
 
                     // if url is not null, use it
                     if (url != null)
