@@ -74,7 +74,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
 	private void Start()
 	{
-		MAX_DISTANCE = (int)((jsBackground.rectTransform.rect.width - (float)restrictValue) / 2f);
+		MAX_DISTANCE = (int)((jsBackground.rectTransform.rect.width - restrictValue) / 2f);
 	}
 
 	private void OnEnable()
@@ -86,7 +86,7 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
 	protected void Update()
 	{
-		curPos = new Vector2(base.transform.localPosition.x / (float)MAX_DISTANCE, base.transform.localPosition.y / (float)MAX_DISTANCE);
+		curPos = new Vector2(base.transform.localPosition.x / MAX_DISTANCE, base.transform.localPosition.y / MAX_DISTANCE);
 		if (analogData.axes != curPos)
 		{
 			analogData.deltaPosition = curPos - analogData.axes;
@@ -184,20 +184,20 @@ public class AnalogController : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 		}
 		jsPos = Input.GetTouch(currPointerId).position * Values.Instance.CanvasScale - firstTouchPos;
 		currDistance = Vector3.Distance(jsPos, Vector3.zero);
-		if (currDistance <= (float)MAX_DISTANCE)
+		if (currDistance <= MAX_DISTANCE)
 		{
 			base.transform.localPosition = jsPos;
 		}
 		else
 		{
-			float num = Mathf.Atan(jsPos.y / jsPos.x);
+			float angle = Mathf.Atan(jsPos.y / jsPos.x);
 			if (jsPos.x < 0f)
 			{
-				base.transform.localPosition = new Vector3((float)MAX_DISTANCE * (0f - Mathf.Cos(num)), (float)MAX_DISTANCE * (0f - Mathf.Sin(num)), 0f);
+				base.transform.localPosition = new Vector3(MAX_DISTANCE * (0f - Mathf.Cos(angle)), MAX_DISTANCE * (0f - Mathf.Sin(angle)), 0f);
 			}
 			else
 			{
-				base.transform.localPosition = new Vector3((float)MAX_DISTANCE * Mathf.Cos(num), (float)MAX_DISTANCE * Mathf.Sin(num), 0f);
+				base.transform.localPosition = new Vector3(MAX_DISTANCE * Mathf.Cos(angle), MAX_DISTANCE * Mathf.Sin(angle), 0f);
 			}
 		}
 		base.transform.localScale = new Vector3(1.25f, 1.25f, 1f);
