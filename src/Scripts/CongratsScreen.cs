@@ -67,11 +67,11 @@ public class CongratsScreen : UIScreen
 	{
 		instagramButton.enabled = false;
 		Texture2D skinShotTexture = CaptureScreenshot.instance.SkinShotTexture;
-		if ((UnityEngine.Object)skinShotTexture == (UnityEngine.Object)null || !((UnityEngine.Object)skinShotTexture).name.Equals(currentSkinSprites.skinName))
+		if (skinShotTexture == null || !skinShotTexture.name.Equals(currentSkinSprites.skinName))
 		{
 			CaptureScreenshot.instance.TakeSkinShoot(currentIndex, delegate
 			{
-				if ((UnityEngine.Object)CaptureScreenshot.instance.SkinShotTexture != (UnityEngine.Object)null)
+				if (CaptureScreenshot.instance.SkinShotTexture != null)
 				{
 					UM_ShareUtility.InstagramShare("Hey! Check out #galnelio. I've got a new skin! " + Utils.StorePageURL, CaptureScreenshot.instance.SkinShotTexture);
 					AnalyticManager.SendEvent($"UI_Button_UnlockedSkinPopup_Instagram_{nameOfSkin}");
