@@ -207,15 +207,15 @@ public class FollowingCamera : MonoBehaviour
         float sizeX = lodBound.size.x * 0.5f;
         float sizeY = lodBound.size.y * 0.5f;
 
-        Vector3 tr = new Vector3(transform.position.x - sizeX, transform.position.y + sizeY, 1);
-        Vector3 tl = new Vector3(transform.position.x + sizeX, transform.position.y + sizeY, 1);
-        Vector3 br = new Vector3(transform.position.x - sizeX, transform.position.y - sizeY, 1);
-        Vector3 bl = new Vector3(transform.position.x + sizeX, transform.position.y - sizeY, 1);
+        Vector3 tl = new Vector3(transform.position.x - sizeX, transform.position.y + sizeY, 1);
+        Vector3 tr = new Vector3(transform.position.x + sizeX, transform.position.y + sizeY, 1);
+        Vector3 bl = new Vector3(transform.position.x - sizeX, transform.position.y - sizeY, 1);
+        Vector3 br = new Vector3(transform.position.x + sizeX, transform.position.y - sizeY, 1);
 
-        Gizmos.DrawLine(tr, tl);
-        Gizmos.DrawLine(tl, bl);
-        Gizmos.DrawLine(bl, br);
-        Gizmos.DrawLine(br, tr);
+        Gizmos.DrawLine(tl, tr);
+        Gizmos.DrawLine(tr, br);
+        Gizmos.DrawLine(br, bl);
+        Gizmos.DrawLine(bl, tl);
     }
 
 }
